@@ -6,8 +6,6 @@ using System.Text;
 
 using Peltazo.Common.BaseDal;
 using Peltazo.Data.DBUtility;
-using Peltazo.Common.Entity;
-using Peltazo.Common.Enum;
 using System.Reflection;
 
 namespace Peltazo.Reports.DAL

@@ -6,8 +6,6 @@ using System.Data.Common;
 
 using Peltazo.Common.BaseDal;
 using Peltazo.Data.DBUtility;
-using Peltazo.Common.Entity;
-using Peltazo.Common.Enum;
 
 namespace Peltazo.Reports.DAL
 {

@@ -1,0 +1,9 @@
+using Peltazo.Platform.Entities;
+
+namespace Peltazo.Platform.IBLL
+{
+    public interface IRoleActionItemBll : IBaseBll<RoleActionItemEntity, int>
+    {
+        void UpdateAction(RoleActionItemEntity entity);
+    }
+}

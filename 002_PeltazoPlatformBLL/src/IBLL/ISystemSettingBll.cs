@@ -1,0 +1,8 @@
+using Peltazo.Platform.Entities;
+
+namespace Peltazo.Platform.IBLL
+{
+    public interface ISystemSettingBll : IBaseBll<SystemSettingEntity, string>
+    {
+    }
+}

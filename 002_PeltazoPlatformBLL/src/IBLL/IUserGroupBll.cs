@@ -1,0 +1,8 @@
+using Peltazo.Platform.Entities;
+
+namespace Peltazo.Platform.IBLL
+{
+    public interface IUserGroupBll : IBaseBll<UserGroupEntity, int>
+    {
+    }
+}
