@@ -3,8 +3,10 @@
 using System;
 using System.Collections;
 using NHibernate;
+using NHibernate.Engine;
 using NHibernate.Event;
 using NHibernate.Event.Default;
+using NHibernate.Persister.Entity;
 
 namespace Spring.Data.NHibernate.Support
 {
@@ -88,14 +90,30 @@ namespace Spring.Data.NHibernate.Support
 
         public void Update(object entity)
         {
+            EvictOtherCopy(entity);
             session.Update(entity);
             session.Flush();
         }
 
         public void Delete(object entity)
         {
+            EvictOtherCopy(entity);
             session.Delete(entity);
             session.Flush();
+        }
+
+        /// <summary>
+        /// The thread's session may already hold another instance with the entity's key; the
+        /// instance handed in takes its place, as it would in a session of its own.
+        /// </summary>
+        private void EvictOtherCopy(object entity)
+        {
+            ISessionImplementor implementor = session.GetSessionImplementation();
+            IEntityPersister persister = implementor.GetEntityPersister(null, entity);
+            object id = persister.GetIdentifier(entity);
+            object held = id == null ? null : implementor.PersistenceContext.GetEntity(implementor.GenerateEntityKey(id, persister));
+            if (held != null && held != entity)
+                session.Evict(held);
         }
     }
 }
