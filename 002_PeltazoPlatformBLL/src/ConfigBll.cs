@@ -35,7 +35,7 @@ namespace Peltazo.Platform.BLL
         {
             string sql = "delete from ConfigEntity  where ID in (:configIDlist)";
             List<QuerySetHelper> lSet = new List<QuerySetHelper>();
-            lSet.Add(new QuerySetHelper { SetName = "configIDlist", SetType = typeof(string), SetValue = configIDlist });
+            lSet.Add(new QuerySetHelper { SetName = "configIDlist", SetType = typeof(List<int>), SetValue = new List<int>(Array.ConvertAll(configIDlist.Split(','), int.Parse)) });
             return base.BaseDal.ExecteNonQuery(sql, lSet) > 0;
         }
 
@@ -57,7 +57,7 @@ namespace Peltazo.Platform.BLL
 
         public int GetMaxOrderID()
         {
-            return Convert.ToInt32(base.BaseDal.FindObject("select max(orderid) from ConfigEntity", null));
+            return Convert.ToInt32(base.BaseDal.FindObject("select max(OrderID) from ConfigEntity", null));
         }
 
         public int RestoreByConfigID(int ConfigID)

@@ -41,11 +41,12 @@ namespace Peltazo.Platform.BLL
                 }
 
             }
+            int firstLevel = lstId.Count;
             foreach (DistrictEntity item in lstResult)
             {
                 if (item.Id != id && !(lstId.Contains(item.Id))) lstId.Add(item.Id);
             }
-            foreach (int itemId in lstId)
+            foreach (int itemId in lstId.GetRange(firstLevel, lstId.Count - firstLevel))
             {
                 IList tmpResult = Peltazo.Platform.IBLL.BllFactory.DistrictBll.GetDistrictByParentID(itemId);
                 foreach (DistrictEntity item in tmpResult)

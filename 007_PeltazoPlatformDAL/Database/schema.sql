@@ -149,8 +149,9 @@ BEGIN
     SELECT c.*, tree.Depth + 1 FROM S00_GeneralCategories c JOIN tree ON c.ParentID = tree.ID
      WHERE IsSub = 1 OR IFNULL(Code, '') = ''
   )
-  SELECT ID, ParentID, Code, Name, Sort, Remark, ActiveIndicator, Version, ModifiedBy, ModifiedDate, ParentTag
-    FROM tree ORDER BY Depth, Sort, ID;
+  SELECT tree.ID, tree.ParentID, tree.Code, tree.Name, tree.Sort, tree.Remark, tree.ActiveIndicator, tree.Version,
+         tree.ModifiedBy, tree.ModifiedDate, tree.ParentTag
+    FROM tree ORDER BY tree.Depth, tree.Sort, tree.ID;
 END //
 
 DELIMITER ;

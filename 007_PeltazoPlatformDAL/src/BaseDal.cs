@@ -111,7 +111,7 @@ namespace Peltazo.Platform.DAL
             //插入参数
             if (list != null && list.Count > 0)
             {
-                // Only int, string and List<int> types are bound; any other SetType is skipped
+                // Only int, string, bool and List<int> types are bound; any other SetType is skipped
                 // silently, leaving that parameter unbound.
                 for (int i = 0; i < list.Count; i++)
                 {
@@ -121,6 +121,8 @@ namespace Peltazo.Platform.DAL
                     { iQuery.SetInt32(list[i].SetName, int.Parse(list[i].SetValue.ToString())); }
                     else if (list[i].SetType == typeof(string))
                     { iQuery.SetString(list[i].SetName, list[i].SetValue.ToString()); }
+                    else if (list[i].SetType == typeof(bool))
+                    { iQuery.SetBoolean(list[i].SetName, (bool)list[i].SetValue); }
                     else if (list[i].SetType == typeof(List<int>))
                     { iQuery.SetParameterList(list[i].SetName, (List<int>)list[i].SetValue); }
                 }

@@ -54,5 +54,55 @@ namespace Peltazo.Tests
             Assert.Null(BllFactory.UserBll.LoginUser("bob", Md5("salt" + "wrong"), "salt", ref message));
             Assert.Equal("LoginFailed", message);
         }
+
+        [Fact]
+        public void Login_names_are_unique_and_found_by_name()
+        {
+            UserEntity alice = AddUser("alice");
+            Assert.False(BllFactory.UserBll.IsAdd("alice"));
+            Assert.True(BllFactory.UserBll.IsAdd("bob"));
+            Assert.True(BllFactory.UserBll.IsAdd("alice", alice.Id));
+            Assert.False(BllFactory.UserBll.IsAdd("alice", alice.Id + 1));
+            Assert.Equal(alice.Id, BllFactory.UserBll.GetUserByName("alice").Id);
+            Assert.Null(BllFactory.UserBll.GetUserByName("bob"));
+        }
+
+        [Fact]
+        public void Users_of_a_subsystem_mark_the_disabled_and_SaveAll_drops_the_subsystem()
+        {
+            var lims = new SystemSettingEntity { SystemCode = "S01", SystemName = "LIMS", ActiveIndicator = true };
+            var oa = new SystemSettingEntity { SystemCode = "S02", SystemName = "OA", ActiveIndicator = true };
+            BllFactory.SystemSettingBll.Insert(lims);
+            BllFactory.SystemSettingBll.Insert(oa);
+            UserEntity both = AddUser("both");
+            both.SystemCodes = new System.Collections.Generic.List<SystemSettingEntity> { lims, oa };
+            BllFactory.UserBll.Update(both);
+            UserEntity only = AddUser("only", active: false);
+            only.SystemCodes = new System.Collections.Generic.List<SystemSettingEntity> { lims };
+            BllFactory.UserBll.Update(only);
+
+            var names = BllFactory.UserBll.GetUserBySystemCode("S01").Cast<UserEntity>().Select(u => u.Name).OrderBy(n => n).ToList();
+            Assert.Equal(new[] { "both", "only(已禁用)" }, names);
+
+            var changes = new Ext.Net.ChangeRecords<UserEntity>();
+            changes.Deleted.Add(new UserEntity { Id = both.Id });
+            changes.Deleted.Add(new UserEntity { Id = only.Id });
+            Assert.True(BllFactory.UserBll.SaveAll(changes, "S01"));
+
+            Assert.Equal(1L, Convert.ToInt64(Db.Scalar("select count(*) from S00_Users")));
+            Assert.Equal("S02", Db.Scalar("select SystemCode from S00_UserSystems where UserID=" + both.Id));
+            Assert.Equal(0L, Convert.ToInt64(Db.Scalar("select count(*) from S00_UserSystems where UserID=" + only.Id)));
+        }
+
+        [Fact]
+        public void Action_item_ids_of_a_user_come_from_direct_and_group_roles()
+        {
+            UserEntity user = AddUser("erin");
+            Db.Execute("insert into S00_UserRoles values (" + user.Id + ", 10)");
+            Db.Execute("insert into S00_UserGroupUsers values (7, " + user.Id + ")");
+            Db.Execute("insert into S00_UserGroupRoles values (7, 20)");
+            Db.Execute("insert into S00_RoleActionItems values (10, 100, 0), (20, 200, 0), (30, 300, 0)");
+            Assert.Equal(new[] { 100, 200 }, BllFactory.UserBll.GetActionItemIDsByUserID(user.Id).OrderBy(i => i).ToArray());
+        }
     }
 }
