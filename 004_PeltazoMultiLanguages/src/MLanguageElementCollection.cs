@@ -104,12 +104,12 @@ namespace Peltazo.MultiLanguages
         }
 
         /// <summary>
-        /// Passing false makes a duplicate name throw instead of silently replacing the existing
+        /// Passing true makes a duplicate name throw instead of silently replacing the existing
         /// language.
         /// </summary>
         protected override void BaseAdd(ConfigurationElement element)
         {
-            BaseAdd(element, false);
+            BaseAdd(element, true);
         }
 
         protected void Remove(MLanguageElement language)
