@@ -15,4 +15,8 @@ SQL
 mysql peltazo < 007_PeltazoPlatformDAL/Database/schema.sql
 
 dotnet build Peltazo.slnx -v q -nologo
+dotnet stubs/TdsServer/bin/Debug/net10.0/TdsServer.dll --port 14330 --mysql "Server=127.0.0.1;Database=peltazo;SslMode=None" &
+tds=$!
+trap 'kill $tds' EXIT
+for i in $(seq 100); do (exec 3<>/dev/tcp/127.0.0.1/14330) 2>/dev/null && break; sleep 0.2; done
 dotnet test tests/Peltazo.Tests/Peltazo.Tests.csproj --no-build -nologo

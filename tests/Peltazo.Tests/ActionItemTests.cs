@@ -129,6 +129,16 @@ namespace Peltazo.Tests
         }
 
         [Fact]
+        public void DeleteActionByRoleId_of_a_subsystem_removes_only_its_links()
+        {
+            Db.UseSqlServer();
+            GrantViewAndEditOnA();
+            BllFactory.ActionItemBll.AddPermissionType(1, role.Id, 999);
+            BllFactory.ActionItemBll.DeleteActionByRoleId(role.Id, "S01");
+            Assert.Equal(new[] { 999 }, BllFactory.RoleBll.GetActionItmeByRoleId(role.Id).Cast<int>());
+        }
+
+        [Fact]
         public void DeleteActionByRoleId_removes_all_the_roles_links()
         {
             GrantViewAndEditOnA();

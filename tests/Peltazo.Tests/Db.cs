@@ -1,4 +1,5 @@
 using System.Configuration;
+using Peltazo.Data.DBUtility;
 using Peltazo.Platform.BLL;
 using Peltazo.Platform.Entities;
 using Peltazo.Platform.IBLL;
@@ -25,6 +26,15 @@ namespace Peltazo.Tests
                 "S00_UserRoles", "S00_UserSystems", "S00_Users" })
                 Execute("TRUNCATE TABLE " + table);
             ((HibernateDaoSupport)((BaseBll<UserEntity, int>)BllFactory.UserBll).BaseDal).Session.Clear();
+        }
+
+        /// <summary>
+        /// Sets DBHelper up as a host does: the SQL Server stand-in's connection, the default provider.
+        /// </summary>
+        public static void UseSqlServer()
+        {
+            DBHelper.ConnectionString = ConfigurationManager.AppSettings["SqlConn"];
+            DBHelper.SetType(DBType.MsSql);
         }
 
         public static int Execute(string sql)
