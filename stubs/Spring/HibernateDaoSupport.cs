@@ -97,14 +97,13 @@ namespace Spring.Data.NHibernate.Support
 
         public void Delete(object entity)
         {
-            EvictOtherCopy(entity);
             session.Delete(entity);
             session.Flush();
         }
 
         /// <summary>
-        /// The thread's session may already hold another instance with the entity's key; the
-        /// instance handed in takes its place, as it would in a session of its own.
+        /// The call may already have loaded another instance with the entity's key, as
+        /// ConfigBll.Add_Update does; the instance handed in takes its place.
         /// </summary>
         private void EvictOtherCopy(object entity)
         {

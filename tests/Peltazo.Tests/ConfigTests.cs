@@ -21,7 +21,7 @@ namespace Peltazo.Tests
 
         private static object Column(string column, int id)
         {
-            return Db.Scalar("select " + column + " from Lims_Config where ID=" + id);
+            return Db.Scalar("select " + column + " from Lims_Config where ID=@p0", id);
         }
 
         [Fact]

@@ -1,9 +1,6 @@
 using System.Configuration;
+using MySql.Data.MySqlClient;
 using Peltazo.Data.DBUtility;
-using Peltazo.Platform.BLL;
-using Peltazo.Platform.Entities;
-using Peltazo.Platform.IBLL;
-using Spring.Data.NHibernate.Support;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,7 +8,7 @@ using Xunit;
 namespace Peltazo.Tests
 {
     /// <summary>
-    /// Test data: empties every table straight on MariaDB and drops what the thread's session holds.
+    /// Test data: empties every table straight on MariaDB.
     /// </summary>
     public static class Db
     {
@@ -25,7 +22,6 @@ namespace Peltazo.Tests
                 "S00_Status", "S00_SystemLogs", "S00_SystemSettings", "S00_UserGroupRoles", "S00_UserGroupUsers", "S00_UserGroups",
                 "S00_UserRoles", "S00_UserSystems", "S00_Users" })
                 Execute("TRUNCATE TABLE " + table);
-            ((HibernateDaoSupport)((BaseBll<UserEntity, int>)BllFactory.UserBll).BaseDal).Session.Clear();
         }
 
         /// <summary>
@@ -37,22 +33,28 @@ namespace Peltazo.Tests
             DBHelper.SetType(DBType.MsSql);
         }
 
-        public static int Execute(string sql)
+        /// <summary>
+        /// Runs the SQL with its values bound in order to @p0, @p1, ...
+        /// </summary>
+        public static int Execute(string sql, params object[] values)
         {
-            using (var connection = new MySql.Data.MySqlClient.MySqlConnection(MySqlConn))
-            {
-                connection.Open();
-                return new MySql.Data.MySqlClient.MySqlCommand(sql, connection).ExecuteNonQuery();
-            }
+            using (var connection = new MySqlConnection(MySqlConn))
+                return Command(connection, sql, values).ExecuteNonQuery();
         }
 
-        public static object Scalar(string sql)
+        public static object Scalar(string sql, params object[] values)
         {
-            using (var connection = new MySql.Data.MySqlClient.MySqlConnection(MySqlConn))
-            {
-                connection.Open();
-                return new MySql.Data.MySqlClient.MySqlCommand(sql, connection).ExecuteScalar();
-            }
+            using (var connection = new MySqlConnection(MySqlConn))
+                return Command(connection, sql, values).ExecuteScalar();
+        }
+
+        private static MySqlCommand Command(MySqlConnection connection, string sql, object[] values)
+        {
+            connection.Open();
+            var command = new MySqlCommand(sql, connection);
+            for (int i = 0; i < values.Length; i++)
+                command.Parameters.AddWithValue("@p" + i, values[i]);
+            return command;
         }
     }
 }

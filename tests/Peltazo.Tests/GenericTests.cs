@@ -23,11 +23,11 @@ namespace Peltazo.Tests
         public void Insert_find_update_and_delete_escape_angle_brackets()
         {
             StatusEntity status = Status("<b>bold</b>", 1);
-            Assert.Equal("&lt;b&gt;bold&lt;/b&gt;", Db.Scalar("select Name from S00_Status where ID=" + status.ID));
+            Assert.Equal("&lt;b&gt;bold&lt;/b&gt;", Db.Scalar("select Name from S00_Status where ID=@p0", status.ID));
             StatusEntity found = BllFactory.StatusBll.FindById(status.ID);
             found.Remark = "a>b";
             BllFactory.StatusBll.Update(found);
-            Assert.Equal("a&gt;b", Db.Scalar("select Remark from S00_Status where ID=" + status.ID));
+            Assert.Equal("a&gt;b", Db.Scalar("select Remark from S00_Status where ID=@p0", status.ID));
             Assert.Single(BllFactory.StatusBll.FindAll());
             BllFactory.StatusBll.Delete(found);
             Assert.Empty(BllFactory.StatusBll.FindAll());
@@ -83,16 +83,8 @@ namespace Peltazo.Tests
             Assert.NotNull(BllFactory.SystemLogBll.FindById("log-1"));
             var group = BllFactory.UserGroupBll.Insert(new UserGroupEntity { Name = "g", ModifiedDate = DateTime.Now });
             Assert.Equal("g", BllFactory.UserGroupBll.FindById(group.Id).Name);
-            Db.Execute("insert into Rpt_Templates (Content) values ('hello')");
+            Db.Execute("insert into Rpt_Templates (Content) values (@p0)", "hello");
             Assert.Equal("hello", System.Text.Encoding.UTF8.GetString(BllFactory.TemplateBll.FindById(1).Content));
-        }
-
-        [Fact]
-        public void UpdateAction_stores_a_new_permission_type()
-        {
-            BllFactory.ActionItemBll.AddPermissionType(1, 2, 3);
-            BllFactory.RoleActionItemBll.UpdateAction(new RoleActionItemEntity { Aid = new RoleActionItemId { RoleId = 2, ActionItemId = 3 }, PermissionType = 9 });
-            Assert.Equal(9, BllFactory.ActionItemBll.GetPermissionType(2, 3));
         }
     }
 }

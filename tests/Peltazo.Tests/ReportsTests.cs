@@ -107,9 +107,9 @@ namespace Peltazo.Tests
 
             fromBytes.Status = (byte)Peltazo.Reports.ReportStatus.Issued;
             Assert.True(bll.Update(fromBytes));
-            Assert.Equal(1, Convert.ToInt32(Db.Scalar("select Status from Rpt_Reports where ID=" + fromBytes.ID)));
+            Assert.Equal(1, Convert.ToInt32(Db.Scalar("select Status from Rpt_Reports where ID=@p0", fromBytes.ID)));
             Assert.True(bll.LogicDelete(fromBytes.ID));
-            Assert.Equal(1, Convert.ToInt32(Db.Scalar("select Deleted from Rpt_Reports where ID=" + fromBytes.ID)));
+            Assert.Equal(1, Convert.ToInt32(Db.Scalar("select Deleted from Rpt_Reports where ID=@p0", fromBytes.ID)));
             Assert.True(bll.Delete(fromStream.ID));
             Assert.Null(bll.GetContentBytes(fromStream.ID));
             Assert.False(bll.Delete(fromStream.ID));

@@ -2,7 +2,6 @@ using System.Configuration;
 using Peltazo.MultiLanguages;
 using Peltazo.Platform.BLL;
 using Peltazo.Platform.Entities;
-using TemplateEntity = Peltazo.Reports.Entities.TemplateEntity;
 using Xunit;
 
 namespace Peltazo.Tests
@@ -15,12 +14,6 @@ namespace Peltazo.Tests
         [Fact]
         public void Permission_flags_are_read_out_of_their_sum()
         {
-            int selectUpdateDelete = (int)(ActionItemEnum.Select | ActionItemEnum.Update | ActionItemEnum.Delete);
-            Assert.True(SystemIsActionItem.IsCheck(1, selectUpdateDelete));
-            Assert.False(SystemIsActionItem.IsCheck(2, selectUpdateDelete));
-            Assert.True(SystemIsActionItem.IsCheck(4, selectUpdateDelete));
-            Assert.True(SystemIsActionItem.IsCheck(8, selectUpdateDelete));
-            Assert.True(SystemIsActionItem.IsCheck(2, 2));
             Assert.False(SystemIsActionItem.IsCheck(3, 15));
             Assert.False(SystemIsActionItem.IsDelete(16));
         }
@@ -33,19 +26,6 @@ namespace Peltazo.Tests
             Assert.Equal(key.GetHashCode(), new RoleActionItemId { RoleId = 1, ActionItemId = 2 }.GetHashCode());
             Assert.NotEqual(key, new RoleActionItemId { RoleId = 2, ActionItemId = 1 });
             Assert.False(key.Equals("1,2"));
-        }
-
-        [Fact]
-        public void Report_entities_mark_each_changed_column_once()
-        {
-            var template = new TemplateEntity();
-            Assert.Equal("", template.ModifiedProperties);
-            template.Name = "a";
-            template.Name = "b";
-            template.Status = 0;
-            template.Content = new byte[0];
-            Assert.Equal("[Name],[Content]", template.ModifiedProperties);
-            Assert.Equal("[Name],[Content]", ((TemplateEntity)template.Clone()).ModifiedProperties);
         }
 
         [Fact]

@@ -86,7 +86,7 @@ namespace Peltazo.Tests
         [Fact]
         public void ViewReportUrl_stores_one_prepared_report_per_template_and_business_id()
         {
-            Db.Execute("insert into Rpt_Templates (Name, Content) values ('invoice', 'Invoice [No] for [Customer]')");
+            Db.Execute("insert into Rpt_Templates (Name, Content) values (@p0, @p1)", "invoice", "Invoice [No] for [Customer]");
             IReportBll bll = BllFactory.ReportBll;
             string url = bll.ViewReportUrl(1, 42, new Dictionary<string, object> { { "No", 7 }, { "Customer", "ACME" } }, false);
             Assert.StartsWith("../Report/Viewer.aspx?ReportID=", url);

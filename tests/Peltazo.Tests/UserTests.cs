@@ -68,6 +68,25 @@ namespace Peltazo.Tests
         }
 
         [Fact]
+        public void Each_Bll_call_starts_on_a_session_cleared_of_earlier_calls()
+        {
+            var lims = new SystemSettingEntity { SystemCode = "S01", SystemName = "LIMS", ActiveIndicator = true };
+            BllFactory.SystemSettingBll.Insert(lims);
+            UserEntity li = AddUser("Li", active: false);
+            li.SystemCodes = new System.Collections.Generic.List<SystemSettingEntity> { lims };
+            BllFactory.UserBll.Update(li);
+            for (int i = 0; i < 2; i++)
+                Assert.Equal("Li(已禁用)", BllFactory.UserBll.GetUserBySystemCode("S01").Cast<UserEntity>().Single().Name);
+            AddUser("Wu");
+            Assert.Equal("Li", Db.Scalar("select Name from S00_Users where ID=@p0", li.Id));
+
+            ConfigEntity config = BllFactory.ConfigBll.Insert(new ConfigEntity { ConfigKey = "k" });
+            Assert.False(((ConfigEntity)BllFactory.ConfigBll.FindAll()[0]).IsShow);
+            BllFactory.ConfigBll.UpdateIsShow(config.ID, true);
+            Assert.True(((ConfigEntity)BllFactory.ConfigBll.FindAll()[0]).IsShow);
+        }
+
+        [Fact]
         public void Users_of_a_subsystem_mark_the_disabled_and_SaveAll_drops_the_subsystem()
         {
             var lims = new SystemSettingEntity { SystemCode = "S01", SystemName = "LIMS", ActiveIndicator = true };
@@ -90,18 +109,18 @@ namespace Peltazo.Tests
             Assert.True(BllFactory.UserBll.SaveAll(changes, "S01"));
 
             Assert.Equal(1L, Convert.ToInt64(Db.Scalar("select count(*) from S00_Users")));
-            Assert.Equal("S02", Db.Scalar("select SystemCode from S00_UserSystems where UserID=" + both.Id));
-            Assert.Equal(0L, Convert.ToInt64(Db.Scalar("select count(*) from S00_UserSystems where UserID=" + only.Id)));
+            Assert.Equal("S02", Db.Scalar("select SystemCode from S00_UserSystems where UserID=@p0", both.Id));
+            Assert.Equal(0L, Convert.ToInt64(Db.Scalar("select count(*) from S00_UserSystems where UserID=@p0", only.Id)));
         }
 
         [Fact]
         public void Action_item_ids_of_a_user_come_from_direct_and_group_roles()
         {
             UserEntity user = AddUser("erin");
-            Db.Execute("insert into S00_UserRoles values (" + user.Id + ", 10)");
-            Db.Execute("insert into S00_UserGroupUsers values (7, " + user.Id + ")");
-            Db.Execute("insert into S00_UserGroupRoles values (7, 20)");
-            Db.Execute("insert into S00_RoleActionItems values (10, 100, 0), (20, 200, 0), (30, 300, 0)");
+            Db.Execute("insert into S00_UserRoles values (@p0, @p1)", user.Id, 10);
+            Db.Execute("insert into S00_UserGroupUsers values (@p0, @p1)", 7, user.Id);
+            Db.Execute("insert into S00_UserGroupRoles values (@p0, @p1)", 7, 20);
+            Db.Execute("insert into S00_RoleActionItems values (@p0, @p1, @p2), (@p3, @p4, @p5), (@p6, @p7, @p8)", 10, 100, 0, 20, 200, 0, 30, 300, 0);
             Assert.Equal(new[] { 100, 200 }, BllFactory.UserBll.GetActionItemIDsByUserID(user.Id).OrderBy(i => i).ToArray());
         }
     }

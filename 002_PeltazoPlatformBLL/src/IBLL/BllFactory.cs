@@ -1,4 +1,7 @@
 using System;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using NHibernate;
 using NHibernate.Cfg;
 using Peltazo.Platform.BLL;
@@ -9,7 +12,8 @@ namespace Peltazo.Platform.IBLL
 {
     /// <summary>
     /// Hands out each Bll, created once with its Dal on the session factory built from the host's
-    /// hibernate-configuration and the DAL's mappings.
+    /// hibernate-configuration and the DAL's mappings. Each outermost call on a Bll handed out here
+    /// is one unit of work.
     /// </summary>
     public static class BllFactory
     {
@@ -29,8 +33,49 @@ namespace Peltazo.Platform.IBLL
                 BaseDal<T, K> baseDal = dal();
                 baseDal.SessionFactory = SessionFactory;
                 result.BaseDal = (IBaseDal<T, K>)baseDal;
-                return (I)(object)result;
+                return (I)new UnitOfWork(typeof(I), result, baseDal).GetTransparentProxy();
             });
+        }
+
+        [ThreadStatic]
+        private static int callDepth;
+
+        /// <summary>
+        /// Starts each outermost call on the thread's session cleared, not flushed, of what earlier
+        /// calls left in it; calls nested in it share its session, which stays open after it.
+        /// </summary>
+        private class UnitOfWork : RealProxy
+        {
+            private readonly object bll;
+            private readonly Spring.Data.NHibernate.Support.HibernateDaoSupport dal;
+
+            public UnitOfWork(Type type, object bll, Spring.Data.NHibernate.Support.HibernateDaoSupport dal)
+                : base(type)
+            {
+                this.bll = bll;
+                this.dal = dal;
+            }
+
+            public override IMessage Invoke(IMessage message)
+            {
+                var call = (IMethodCallMessage)message;
+                object[] args = call.Args;
+                try
+                {
+                    if (callDepth++ == 0)
+                        dal.Session.Clear();
+                    object result = call.MethodBase.Invoke(bll, args);
+                    return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
+                }
+                catch (TargetInvocationException e)
+                {
+                    return new ReturnMessage(e.InnerException, call);
+                }
+                finally
+                {
+                    callDepth--;
+                }
+            }
         }
 
         private static readonly Lazy<IActionItemBll> actionItemBll = Create<IActionItemBll, Entities.ActionItemEntity, int>(() => new BLL.ActionItemBll(), () => new ActionItemDal());
