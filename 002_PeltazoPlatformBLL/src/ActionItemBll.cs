@@ -241,11 +241,10 @@ namespace Peltazo.Platform.BLL
                         ai.ActionItemKey = 1;
                         ai.Parentid = action.Id;
                         ai.Name = "查看";
-                        // The synthetic view/add/edit/delete nodes get an ID of 10000 + Id *
-                        // Parentid + key, e.g. Id 12 under parent 3 gives 10037 for view and 10044
-                        // for delete. For a top-level leaf Parentid is 0, so the IDs fall to
-                        // 10001, 10002, 10004 and 10008, the same for every such leaf.
-                        ai.Id = 10000 + (action.Id * action.Parentid + ai.ActionItemKey);
+                        // The synthetic view/add/edit/delete nodes get an ID of 10000 + Id * 10 +
+                        // key, e.g. Id 12 gives 10121 for view and 10128 for delete, so no two
+                        // leaves share one.
+                        ai.Id = 10000 + (action.Id * 10 + ai.ActionItemKey);
                         // Type 3 marks these nodes as built in memory only; SetRoleAction turns
                         // them back into permission bits on the parent leaf.
                         ai.Type = 3;
@@ -255,7 +254,7 @@ namespace Peltazo.Platform.BLL
                         ai.ActionItemKey = 2;
                         ai.Parentid = action.Id;
                         ai.Name = "添加";
-                        ai.Id = 10000 + (action.Id * action.Parentid + ai.ActionItemKey);
+                        ai.Id = 10000 + (action.Id * 10 + ai.ActionItemKey);
                         ai.Type = 3;
                         menuList.Add(ai);
 
@@ -263,7 +262,7 @@ namespace Peltazo.Platform.BLL
                         ai.ActionItemKey = 4;
                         ai.Parentid = action.Id;
                         ai.Name = "修改";
-                        ai.Id = 10000 + (action.Id * action.Parentid + ai.ActionItemKey);
+                        ai.Id = 10000 + (action.Id * 10 + ai.ActionItemKey);
                         ai.Type = 3;
                         menuList.Add(ai);
 
@@ -271,7 +270,7 @@ namespace Peltazo.Platform.BLL
                         ai.ActionItemKey = 8;
                         ai.Parentid = action.Id;
                         ai.Name = "删除";
-                        ai.Id = 10000 + (action.Id * action.Parentid + ai.ActionItemKey);
+                        ai.Id = 10000 + (action.Id * 10 + ai.ActionItemKey);
                         ai.Type = 3;
                         menuList.Add(ai);
                     }

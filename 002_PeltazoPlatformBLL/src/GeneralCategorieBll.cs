@@ -116,8 +116,8 @@ namespace Peltazo.Platform.BLL
             List<GeneralCategorieEntity> gce = new List<GeneralCategorieEntity>();
             GeneralCategorieEntity entity = this.BaseDal.FindByQuery("from GeneralCategorieEntity where Code=:code", setValue);
             // The matched node itself is left out and only its descendants are listed; a code with
-            // no match passes null, which fails when its Id is read.
-            this.CreateGeneralCategorieEntity(gce, entity, false);
+            // no match lists nothing.
+            if (entity != null) this.CreateGeneralCategorieEntity(gce, entity, false);
             return gce;
         }
 

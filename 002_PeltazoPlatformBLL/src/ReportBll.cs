@@ -35,7 +35,7 @@ namespace Peltazo.Platform.BLL
             // With no parameters this is an empty, unloaded report, so empty content is stored.
             Report rpt = GetPreparedReport(templateID, dic);
             var ms = new MemoryStream(); ms.Position = 0;
-            rpt.SavePrepared(ms);
+            using (rpt) rpt.SavePrepared(ms);
 
             if (entity != null)
             {
@@ -114,7 +114,7 @@ namespace Peltazo.Platform.BLL
             DeleteReportByTemplateID(templateID);
             Report rpt = GetPreparedReport(templateID, dic);
             var ms = new MemoryStream(); ms.Position = 0;
-            rpt.SavePrepared(ms);
+            using (rpt) rpt.SavePrepared(ms);
 
             var entity = new ReportEntity();
             entity.BizID = 0;

@@ -6,7 +6,7 @@ using System.Text;
 
 namespace FastReport
 {
-    public class Report
+    public class Report : System.IDisposable
     {
         private string template;
         private string prepared;
@@ -39,6 +39,14 @@ namespace FastReport
                 return;
             byte[] bytes = Encoding.UTF8.GetBytes(prepared);
             stream.Write(bytes, 0, bytes.Length);
+        }
+
+        /// <summary>
+        /// Lets go of the template and the prepared text.
+        /// </summary>
+        public void Dispose()
+        {
+            template = prepared = null;
         }
     }
 }

@@ -80,8 +80,17 @@ namespace Peltazo.Tests
             Assert.False(tree.Single(a => a.Id == function.Id).IsCheck);
             var flagsOfA = tree.Where(a => a.Type == 3 && a.Parentid == leafA.Id).ToDictionary(a => a.ActionItemKey, a => a.IsCheck);
             Assert.Equal(new Dictionary<int, bool> { { 1, true }, { 2, false }, { 4, true }, { 8, false } }, flagsOfA);
-            Assert.Equal(10000 + leafA.Id * menu.Id + 4, tree.Single(a => a.Type == 3 && a.Parentid == leafA.Id && a.ActionItemKey == 4).Id);
+            Assert.Equal(10000 + leafA.Id * 10 + 4, tree.Single(a => a.Type == 3 && a.Parentid == leafA.Id && a.ActionItemKey == 4).Id);
             Assert.DoesNotContain(tree, a => a.Type == 3 && a.Parentid == leafB.Id && a.IsCheck);
+        }
+
+        [Fact]
+        public void Permission_nodes_of_top_level_leaves_get_ids_of_their_own()
+        {
+            AddItem("02", 0, 0);
+            AddItem("03", 0, 0);
+            var ids = BllFactory.ActionItemBll.GetActionByRoleSystemCode(role.Id, "S01", 1).Cast<ActionItemEntity>().Select(a => a.Id).ToList();
+            Assert.Equal(ids.Count, ids.Distinct().Count());
         }
 
         [Fact]

@@ -53,6 +53,7 @@ namespace Peltazo.Tests
             IGeneralCategorieBll bll = BllFactory.GeneralCategorieBll;
             Assert.Equal(new[] { "B", "A" }, Codes(bll.GetGeneralCategorieByPid(1)));
             Assert.Equal(new[] { "B", "B1", "B2", "A", "A1" }, Codes(bll.GetGeneralCategorieByCode("R")));
+            Assert.Empty(bll.GetGeneralCategorieByCode("none"));
         }
 
         [Fact]
