@@ -16,14 +16,19 @@ namespace Peltazo.Data.DBUtility
         public static int ExecuteNoneQuery(string cmdText, CommandType cmdType, DbParameter[] dbParams, DbConnection objDbConn, DbTransaction objDbTran)
         {
             DbCommand objCommand = objDbConn.CreateCommand();
-            PrepareCommand(cmdText, cmdType, dbParams, objCommand, objDbConn, objDbTran);
-            int val = objCommand.ExecuteNonQuery();
-
-            // Parameters are cleared after execution so the caller's DbParameter instances are
-            // detached and can be added to a new command without a "parameter already belongs to a
-            // collection" error.
-            objCommand.Parameters.Clear();
-            return val;
+            try
+            {
+                PrepareCommand(cmdText, cmdType, dbParams, objCommand, objDbConn, objDbTran);
+                int val = objCommand.ExecuteNonQuery();
+                return val;
+            }
+            finally
+            {
+                // Parameters are cleared after execution, failed or not, so the caller's
+                // DbParameter instances are detached and can be added to a new command without a
+                // "parameter already belongs to a collection" error.
+                objCommand.Parameters.Clear();
+            }
         }
 
         /// <summary>
@@ -52,6 +57,7 @@ namespace Peltazo.Data.DBUtility
             {
                 // On failure no reader exists to close the connection, so it is closed here before
                 // rethrowing.
+                objCommand.Parameters.Clear();
                 objDbConn.Close();
                 throw;
             }
@@ -60,10 +66,16 @@ namespace Peltazo.Data.DBUtility
         public static object ExecuteScalar(string cmdText, CommandType cmdType, DbParameter[] dbParams, DbConnection objDbConn, DbTransaction objDbTran)
         {
             DbCommand objCommand = objDbConn.CreateCommand();
-            PrepareCommand(cmdText, cmdType, dbParams, objCommand, objDbConn, objDbTran);
-            object val = objCommand.ExecuteScalar();
-            objCommand.Parameters.Clear();
-            return val;
+            try
+            {
+                PrepareCommand(cmdText, cmdType, dbParams, objCommand, objDbConn, objDbTran);
+                object val = objCommand.ExecuteScalar();
+                return val;
+            }
+            finally
+            {
+                objCommand.Parameters.Clear();
+            }
         }
 
         public static DataSet ExecuteDataset(string cmdText, CommandType cmdType, DbParameter[] dbParams, DbConnection objDbConn, DbTransaction objDbTran)
@@ -89,9 +101,14 @@ namespace Peltazo.Data.DBUtility
             DataSet objDataSet = new DataSet();
 
             //填充数据集
-            ret.Fill(objDataSet);
-
-            myCommand.Parameters.Clear();
+            try
+            {
+                ret.Fill(objDataSet);
+            }
+            finally
+            {
+                myCommand.Parameters.Clear();
+            }
 
             return objDataSet;
         }
@@ -117,9 +134,14 @@ namespace Peltazo.Data.DBUtility
             DataTable objDataSet = new DataTable();
 
             //填充数据集
-            ret.Fill(objDataSet);
-
-            myCommand.Parameters.Clear();
+            try
+            {
+                ret.Fill(objDataSet);
+            }
+            finally
+            {
+                myCommand.Parameters.Clear();
+            }
 
             return objDataSet;
         }

@@ -48,17 +48,16 @@ namespace Peltazo.Data.DBUtility
         /// These three names are joined to build provider type names. For example,
         /// "System.Data.SqlClient" + "." + "Sql" + "Connection" gives
         /// System.Data.SqlClient.SqlConnection. Until SetType runs, the defaults describe SQL
-        /// Server, but assembly stays null.
+        /// Server.
         /// </summary>
         private static string databaseName = "Sql";
         private static string dllName = "System.Data";
         private static string clientName = "System.Data.SqlClient";
 
         /// <summary>
-        /// Set only by SetType. GetConnection dereferences it, so SetType must be called before any
-        /// connection is created.
+        /// The provider assembly: System.Data for the SQL Server defaults, then loaded by SetType.
         /// </summary>
-        public static Assembly assembly;
+        public static Assembly assembly = typeof(DbConnection).Assembly;
         /// <summary>
         /// Selects the provider for the whole process. The static fields are shared, so switching
         /// types affects every caller. Any unlisted value falls back to SQL Server.

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
@@ -99,6 +100,27 @@ namespace Peltazo.Tests
             DBHelper.ConnectionString = Db.MySqlConn;
             DBHelper.SetType(DBType.MySql);
             RunEveryFamily(DBHelper.ConnectionString);
+        }
+
+        [Fact]
+        public void A_fresh_process_runs_SQL_on_the_default_provider_before_SetType()
+        {
+            AppDomain fresh = AppDomain.CreateDomain("fresh", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                fresh.DoCallBack(CountTemplatesWithTheDefaults);
+                Assert.Equal(0L, fresh.GetData("count"));
+            }
+            finally
+            {
+                AppDomain.Unload(fresh);
+            }
+        }
+
+        private static void CountTemplatesWithTheDefaults()
+        {
+            DBHelper.ConnectionString = ConfigurationManager.AppSettings["SqlConn"];
+            AppDomain.CurrentDomain.SetData("count", Convert.ToInt64(DBHelper.ExecuteScalar("SELECT COUNT(*) FROM Rpt_Templates")));
         }
 
         [Fact]
