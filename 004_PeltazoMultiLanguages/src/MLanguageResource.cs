@@ -118,8 +118,9 @@ namespace Peltazo.MultiLanguages
             // The table name comes straight from configuration into the SQL text, and every row is
             // loaded.
             string SQLStatement = string.Format("SELECT * FROM {0}", language.TableName);
-            // Building fresh empty language entries first discards anything loaded before.
-            InitLanguageItems();
+            // Fresh empty language entries are filled here and replace anything loaded before
+            // only once every row is read.
+            Dictionary<string, Dictionary<string, Dictionary<string, string>>> languageResource = InitLanguageItems();
             using (SqlConnection connection = new SqlConnection(GetConnectionString()))
             {
                 SqlCommand cmd = new SqlCommand(SQLStatement, connection);
@@ -129,7 +130,7 @@ namespace Peltazo.MultiLanguages
                 {
                     // Every language gets the row's section, so the Add below never meets a
                     // missing section.
-                    foreach (KeyValuePair<string, Dictionary<string, Dictionary<string, string>>> dict in _languageResource)
+                    foreach (KeyValuePair<string, Dictionary<string, Dictionary<string, string>>> dict in languageResource)
                     {
                         string Organization = reader[language.OrganizationalColumn].ToString();
                         if (!dict.Value.ContainsKey(Organization))
@@ -141,26 +142,28 @@ namespace Peltazo.MultiLanguages
                     {
                         // Add throws if one section repeats a key in two rows; a null cell becomes
                         // an empty string.
-                        _languageResource[mLanguage.Name][reader[language.OrganizationalColumn].ToString()].Add(reader[language.KeyColumn].ToString(), reader[mLanguage.ColumnName].ToString());
+                        languageResource[mLanguage.Name][reader[language.OrganizationalColumn].ToString()].Add(reader[language.KeyColumn].ToString(), reader[mLanguage.ColumnName].ToString());
                     }
                 }
                 connection.Close();
             }
+            _languageResource = languageResource;
         }
         /// <summary>
         /// 初始化语言项
         /// </summary>
-        private static void InitLanguageItems()
+        private static Dictionary<string, Dictionary<string, Dictionary<string, string>>> InitLanguageItems()
         {
-            // Assigned before loading finishes, so Organizations will not reload if the read below
-            // fails partway.
-            _languageResource = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
+            // Published by InitLanguageResource only when loading finishes, so a read that fails
+            // partway keeps the texts loaded before, or none, which Organizations loads again.
+            Dictionary<string, Dictionary<string, Dictionary<string, string>>> languageResource = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
 
             MLanguageSection language = LangConfig;
             foreach (MLanguageElement mLanguage in LangConfig.Languages)
             {
-                _languageResource.Add(mLanguage.Name, new Dictionary<string, Dictionary<string, string>>());
+                languageResource.Add(mLanguage.Name, new Dictionary<string, Dictionary<string, string>>());
             }
+            return languageResource;
         }
 
     }

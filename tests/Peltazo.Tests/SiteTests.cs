@@ -75,6 +75,21 @@ namespace Peltazo.Tests
         }
 
         [Fact]
+        public void Texts_that_failed_to_load_are_loaded_again()
+        {
+            Db.Execute("RENAME TABLE S00_Languages TO S00_Languages_away");
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => MLanguageResource.InitLanguageResource());
+            }
+            finally
+            {
+                Db.Execute("RENAME TABLE S00_Languages_away TO S00_Languages");
+            }
+            Assert.Equal("Welcome", MLanguageResource.GetValue("Welcome"));
+        }
+
+        [Fact]
         public void GetReport_answers_the_stored_report_or_nofind()
         {
             var report = Peltazo.Reports.Core.ReportBll.Instance.Create(1, Encoding.UTF8.GetBytes("stored report"));
