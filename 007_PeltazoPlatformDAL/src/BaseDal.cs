@@ -261,9 +261,9 @@ namespace Peltazo.Platform.DAL
         public System.Data.DataTable GetDataByProudure(ref List<QuerySetHelper> list, string commandText)
         {
             // Opens a new session outside the managed one, so this command does not share its
-            // connection or transaction.
-            NHibernate.ISession session = SessionFactory.OpenSession();
-            System.Data.IDbCommand command = session.Connection.CreateCommand();
+            // connection or transaction; the session, command and reader are disposed on return.
+            using NHibernate.ISession session = SessionFactory.OpenSession();
+            using System.Data.IDbCommand command = session.Connection.CreateCommand();
             System.Data.DataTable result = new System.Data.DataTable("Table");
             //设置存储过程名
             command.CommandText = commandText;
@@ -287,7 +287,7 @@ namespace Peltazo.Platform.DAL
                 }
                 command.Parameters.Add(para);
             }
-            System.Data.IDataReader odr = command.ExecuteReader();
+            using System.Data.IDataReader odr = command.ExecuteReader();
             if (odr != null)
             {
                 #region 将reader里的所有条目读进一个DataTable中

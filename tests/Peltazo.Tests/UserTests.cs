@@ -122,6 +122,12 @@ namespace Peltazo.Tests
             Db.Execute("insert into S00_UserGroupRoles values (@p0, @p1)", 7, 20);
             Db.Execute("insert into S00_RoleActionItems values (@p0, @p1, @p2), (@p3, @p4, @p5), (@p6, @p7, @p8)", 10, 100, 0, 20, 200, 0, 30, 300, 0);
             Assert.Equal(new[] { 100, 200 }, BllFactory.UserBll.GetActionItemIDsByUserID(user.Id).OrderBy(i => i).ToArray());
+
+            Func<long> connections = () => Convert.ToInt64(Db.Scalar("select count(*) from information_schema.processlist"));
+            long before = connections();
+            for (int i = 0; i < 10; i++)
+                BllFactory.UserBll.GetActionItemIDsByUserID(user.Id);
+            Assert.InRange(connections() - before, 0, 2);
         }
     }
 }
