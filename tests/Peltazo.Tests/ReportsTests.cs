@@ -108,6 +108,7 @@ namespace Peltazo.Tests
             fromBytes.Status = (byte)Peltazo.Reports.ReportStatus.Issued;
             Assert.True(bll.Update(fromBytes));
             Assert.Equal(1, Convert.ToInt32(Db.Scalar("select Status from Rpt_Reports where ID=@p0", fromBytes.ID)));
+            Assert.False(bll.Update(ReportDal.Instance.GetEntity(fromBytes.ID)));
             Assert.True(bll.LogicDelete(fromBytes.ID));
             Assert.Equal(1, Convert.ToInt32(Db.Scalar("select Deleted from Rpt_Reports where ID=@p0", fromBytes.ID)));
             Assert.True(bll.Delete(fromStream.ID));

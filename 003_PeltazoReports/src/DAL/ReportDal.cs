@@ -169,6 +169,7 @@ namespace Peltazo.Reports.DAL
         /// <returns></returns>
         public bool BatchDelete(List<int> ids)
         {
+            if (ids.Count == 0) return false;
             StringBuilder builder = new StringBuilder("(");
             foreach (int id in ids)
             {
@@ -187,6 +188,7 @@ namespace Peltazo.Reports.DAL
         /// <returns></returns>
         public bool BatchDelete(List<int> ids, DbTransaction transaction)
         {
+            if (ids.Count == 0) return false;
             StringBuilder builder = new StringBuilder("(");
             foreach (int id in ids)
             {
@@ -293,7 +295,8 @@ namespace Peltazo.Reports.DAL
         /// <returns></returns>
         public bool BatchUpdate(Peltazo.Reports.Entities.ReportEntity report, string strWhere)
         {
-            return DBHelper.ExecuteNonQuery(GenerateSQLForUpdate(report) + strWhere, GenerateParams(report)) > 0;
+            string sql = GenerateSQLForUpdate(report);
+            return sql.Length > 0 && DBHelper.ExecuteNonQuery(sql + strWhere, GenerateParams(report)) > 0;
         }
 
         /// <summary>
@@ -305,7 +308,8 @@ namespace Peltazo.Reports.DAL
         /// <returns></returns>
         public bool BatchUpdate(Peltazo.Reports.Entities.ReportEntity report, string strWhere, DbTransaction transaction)
         {
-            return DBHelper.ExecuteNonQuery(transaction, GenerateSQLForUpdate(report) + strWhere, CommandType.Text, GenerateParams(report)) > 0;
+            string sql = GenerateSQLForUpdate(report);
+            return sql.Length > 0 && DBHelper.ExecuteNonQuery(transaction, sql + strWhere, CommandType.Text, GenerateParams(report)) > 0;
         }
         #endregion
 

@@ -156,12 +156,12 @@ namespace Peltazo.Reports.DAL
 
         public Boolean BatchDelete(System.Collections.Generic.List<int> ids)
         {
+            if (ids.Count == 0) return false;
             System.Text.StringBuilder temp = new StringBuilder("(");
             foreach (int id in ids)
             {
                 temp.Append(id).Append(",");
             }
-            // With an empty list this removes the "(" itself and produces "IN )".
             temp.Remove(temp.Length - 1, 1);
             temp.Append(")");
             return DBHelper.ExecuteNonQuery(SQL_BATCH_DELETE + temp.ToString()) > 0;
@@ -169,6 +169,7 @@ namespace Peltazo.Reports.DAL
 
         public Boolean BatchDelete(System.Collections.Generic.List<int> ids, System.Data.Common.DbTransaction transaction)
         {
+            if (ids.Count == 0) return false;
             System.Text.StringBuilder temp = new StringBuilder("(");
             foreach (int id in ids)
             {
@@ -218,12 +219,14 @@ namespace Peltazo.Reports.DAL
 
         public Boolean BatchUpdate(TemplateEntity template, String strWhere)
         {
-            return DBHelper.ExecuteNonQuery(GenerateSQLForUpdate(template) + strWhere, GenerateParams(template)) > 0;
+            String sql = GenerateSQLForUpdate(template);
+            return sql.Length > 0 && DBHelper.ExecuteNonQuery(sql + strWhere, GenerateParams(template)) > 0;
         }
 
         public Boolean BatchUpdate(TemplateEntity template, String strWhere, System.Data.Common.DbTransaction transaction)
         {
-            return DBHelper.ExecuteNonQuery(transaction, GenerateSQLForUpdate(template) + strWhere, CommandType.Text, GenerateParams(template)) > 0;
+            String sql = GenerateSQLForUpdate(template);
+            return sql.Length > 0 && DBHelper.ExecuteNonQuery(transaction, sql + strWhere, CommandType.Text, GenerateParams(template)) > 0;
         }
 
         public TemplateEntity GetEntity(int id)

@@ -196,6 +196,7 @@ namespace Peltazo.Reports.DAL
         /// <returns></returns>
         public bool BatchDelete(List<int> ids)
         {
+            if (ids.Count == 0) return false;
             StringBuilder builder = new StringBuilder("(");
             foreach (int id in ids)
             {
@@ -214,6 +215,7 @@ namespace Peltazo.Reports.DAL
         /// <returns></returns>
         public bool BatchDelete(List<int> ids, DbTransaction transaction)
         {
+            if (ids.Count == 0) return false;
             StringBuilder builder = new StringBuilder("(");
             foreach (int id in ids)
             {
@@ -320,7 +322,8 @@ namespace Peltazo.Reports.DAL
         /// <returns></returns>
         public bool BatchUpdate(Peltazo.Reports.Entities.TypeEntity type, string strWhere)
         {
-            return DBHelper.ExecuteNonQuery(GenerateSQLForUpdate(type) + strWhere, GenerateParams(type)) > 0;
+            string sql = GenerateSQLForUpdate(type);
+            return sql.Length > 0 && DBHelper.ExecuteNonQuery(sql + strWhere, GenerateParams(type)) > 0;
         }
 
         /// <summary>
@@ -332,7 +335,8 @@ namespace Peltazo.Reports.DAL
         /// <returns></returns>
         public bool BatchUpdate(Peltazo.Reports.Entities.TypeEntity type, string strWhere, DbTransaction transaction)
         {
-            return DBHelper.ExecuteNonQuery(transaction, GenerateSQLForUpdate(type) + strWhere, CommandType.Text, GenerateParams(type)) > 0;
+            string sql = GenerateSQLForUpdate(type);
+            return sql.Length > 0 && DBHelper.ExecuteNonQuery(transaction, sql + strWhere, CommandType.Text, GenerateParams(type)) > 0;
         }
         #endregion
 
