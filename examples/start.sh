@@ -13,7 +13,7 @@ CREATE DATABASE IF NOT EXISTS peltazo CHARACTER SET utf8mb4;
 CREATE USER IF NOT EXISTS 'peltazo'@'localhost' IDENTIFIED BY 'peltazo';
 GRANT ALL ON peltazo.* TO 'peltazo'@'localhost';
 SQL
-[ -n "$(mysql -N peltazo -e 'SHOW TABLES')" ] || mysql peltazo < 007_PeltazoPlatformDAL/Database/schema.sql
+[ -n "$(mysql -N peltazo -e 'SHOW TABLES')" ] || mysql peltazo < Peltazo.Platform.DAL/Database/schema.sql
 mysql peltazo < examples/languages.sql
 
 pids=()
