@@ -19,8 +19,7 @@ namespace Peltazo.Data.DBUtility
             try
             {
                 PrepareCommand(cmdText, cmdType, dbParams, objCommand, objDbConn, objDbTran);
-                int val = objCommand.ExecuteNonQuery();
-                return val;
+                return objCommand.ExecuteNonQuery();
             }
             finally
             {
@@ -69,8 +68,7 @@ namespace Peltazo.Data.DBUtility
             try
             {
                 PrepareCommand(cmdText, cmdType, dbParams, objCommand, objDbConn, objDbTran);
-                object val = objCommand.ExecuteScalar();
-                return val;
+                return objCommand.ExecuteScalar();
             }
             finally
             {
@@ -84,26 +82,26 @@ namespace Peltazo.Data.DBUtility
             PrepareCommand(cmdText, cmdType, dbParams, myCommand, objDbConn, objDbTran);
 
             //创建适配器
-            DbDataAdapter ret;
+            DbDataAdapter adapter;
             try
             {
                 // The adapter's factory is resolved from the connection's namespace, for example
                 // "System.Data.SqlClient". If that lookup throws, the MySQL adapter is loaded by
                 // name instead, so any provider other than the registered ones is treated as
                 // MySQL.
-                ret = System.Data.Common.DbProviderFactories.GetFactory(objDbConn.GetType().Namespace).CreateDataAdapter();
+                adapter = DbProviderFactories.GetFactory(objDbConn.GetType().Namespace).CreateDataAdapter();
             }
             catch (Exception)
             {
-                ret = (DbDataAdapter)System.Reflection.Assembly.Load("mysql.data").CreateInstance("MySql.Data.MySqlClient.MySqlDataAdapter");
+                adapter = (DbDataAdapter)Assembly.Load("mysql.data").CreateInstance("MySql.Data.MySqlClient.MySqlDataAdapter");
             }
-            ret.SelectCommand = myCommand;
+            adapter.SelectCommand = myCommand;
             DataSet objDataSet = new DataSet();
 
             //填充数据集
             try
             {
-                ret.Fill(objDataSet);
+                adapter.Fill(objDataSet);
             }
             finally
             {
@@ -119,31 +117,31 @@ namespace Peltazo.Data.DBUtility
             DbCommand myCommand = objDbConn.CreateCommand();
             PrepareCommand(cmdText, cmdType, dbParams, myCommand, objDbConn, objDbTran);
 
-            DbDataAdapter ret;
+            DbDataAdapter adapter;
             try
             {
                 // Same adapter lookup and MySQL fallback as ExecuteDataset.
-                ret = System.Data.Common.DbProviderFactories.GetFactory(objDbConn.GetType().Namespace).CreateDataAdapter();
+                adapter = DbProviderFactories.GetFactory(objDbConn.GetType().Namespace).CreateDataAdapter();
             }
             catch (Exception)
             {
-                ret = (DbDataAdapter)System.Reflection.Assembly.Load("mysql.data").CreateInstance("MySql.Data.MySqlClient.MySqlDataAdapter");
+                adapter = (DbDataAdapter)Assembly.Load("mysql.data").CreateInstance("MySql.Data.MySqlClient.MySqlDataAdapter");
 
             }
-            ret.SelectCommand = myCommand;
-            DataTable objDataSet = new DataTable();
+            adapter.SelectCommand = myCommand;
+            DataTable objDataTable = new DataTable();
 
             //填充数据集
             try
             {
-                ret.Fill(objDataSet);
+                adapter.Fill(objDataTable);
             }
             finally
             {
                 myCommand.Parameters.Clear();
             }
 
-            return objDataSet;
+            return objDataTable;
         }
 
         #endregion
