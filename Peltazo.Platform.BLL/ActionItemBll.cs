@@ -137,10 +137,10 @@ namespace Peltazo.Platform.BLL
         /// </summary>
         /// <param name="roleId"></param>
         /// <returns></returns>
-        public void DeleteActionByRoleId(int roleId, string socde)
+        public void DeleteActionByRoleId(int roleId, string scode)
         {
             string aid = "";
-            foreach (int actionId in GetActionIdByScode(socde))//获取操作列表，主键，删除操作
+            foreach (int actionId in GetActionIdByScode(scode))//获取操作列表，主键，删除操作
             {
                 RoleActionItemEntity ra = new RoleActionItemEntity();
                 RoleActionItemId ai = new RoleActionItemId();
@@ -219,7 +219,7 @@ namespace Peltazo.Platform.BLL
 
             IList actions = GetAllByScode(scode, lIDs);//全部数据
             List<ActionItemEntity> menuList = new List<ActionItemEntity>();//筛选的集合
-            List<ActionItemEntity> roleMudelList = GetActionItemEntityByRoleId(role);//角色操作集合
+            List<ActionItemEntity> roleActionList = GetActionItemEntityByRoleId(role);//角色操作集合
             foreach (ActionItemEntity action in actions)
             {
                 #region 框架
@@ -238,7 +238,7 @@ namespace Peltazo.Platform.BLL
                         // The keys 1, 2, 4 and 8 are bit flags; the stored PermissionType of the
                         // leaf is their sum, and each synthetic node is checked against that sum
                         // by key.
-                        ai.ActionItemKey = 1;
+                        ai.ActionItemKey = (int)ActionItemEnum.Select;
                         ai.Parentid = action.Id;
                         ai.Name = "查看";
                         // The synthetic view/add/edit/delete nodes get an ID of 10000 + Id * 10 +
@@ -251,7 +251,7 @@ namespace Peltazo.Platform.BLL
                         menuList.Add(ai);
 
                         ai = new ActionItemEntity();
-                        ai.ActionItemKey = 2;
+                        ai.ActionItemKey = (int)ActionItemEnum.Add;
                         ai.Parentid = action.Id;
                         ai.Name = "添加";
                         ai.Id = 10000 + (action.Id * 10 + ai.ActionItemKey);
@@ -259,7 +259,7 @@ namespace Peltazo.Platform.BLL
                         menuList.Add(ai);
 
                         ai = new ActionItemEntity();
-                        ai.ActionItemKey = 4;
+                        ai.ActionItemKey = (int)ActionItemEnum.Update;
                         ai.Parentid = action.Id;
                         ai.Name = "修改";
                         ai.Id = 10000 + (action.Id * 10 + ai.ActionItemKey);
@@ -267,7 +267,7 @@ namespace Peltazo.Platform.BLL
                         menuList.Add(ai);
 
                         ai = new ActionItemEntity();
-                        ai.ActionItemKey = 8;
+                        ai.ActionItemKey = (int)ActionItemEnum.Delete;
                         ai.Parentid = action.Id;
                         ai.Name = "删除";
                         ai.Id = 10000 + (action.Id * 10 + ai.ActionItemKey);
@@ -293,7 +293,7 @@ namespace Peltazo.Platform.BLL
             #region 判断是否选中
             foreach (ActionItemEntity action in menuList)
             {
-                foreach (ActionItemEntity roleAction in roleMudelList)
+                foreach (ActionItemEntity roleAction in roleActionList)
                 {
                     if (action.Type == 0)
                     {
@@ -319,7 +319,7 @@ namespace Peltazo.Platform.BLL
                     if (action.Type == 3)
                     {
                         // Type 3 nodes are checked from the parent's PermissionType rather than by
-                        // ID match, and this runs once per entry in roleMudelList, so a role with
+                        // ID match, and this runs once per entry in roleActionList, so a role with
                         // no items leaves them unchecked.
                         action.IsCheck = SystemIsActionItem.IsCheck(action.ActionItemKey, GetPermissionType(role, action.Parentid));
                     }
@@ -589,7 +589,7 @@ namespace Peltazo.Platform.BLL
             Sort = 1;
             List<QuerySetHelper> qs = new List<QuerySetHelper>()
             {
-                new QuerySetHelper() { SetName="scode",SetValue=systemcode.ToString(),SetType=typeof(string)},
+                new QuerySetHelper() { SetName="scode",SetValue=systemcode,SetType=typeof(string)},
                 new QuerySetHelper() { SetName="pid",SetValue=parentID.ToString(),SetType=typeof(int)}
             };
             object objID = BaseDal.FindObject("select max(Code) from ActionItemEntity where SystemCode=:scode and ParentID=:pid", qs);

@@ -134,16 +134,16 @@ namespace Peltazo.Platform.BLL
             {
                 sb.Append(" order by OrderID asc");
             }
-            IList<ConfigEntity> lisEntity = base.BaseDal.FindAllList(sb.ToString(), null);
+            IList<ConfigEntity> listEntity = base.BaseDal.FindAllList(sb.ToString(), null);
             Hashtable htConfigValue = new Hashtable();
-            foreach (ConfigEntity item in lisEntity)
+            foreach (ConfigEntity item in listEntity)
             {
-                BingHt(item, ref htConfigValue);
+                BindHt(item, ref htConfigValue);
             }
             return htConfigValue;
         }
 
-        private void BingHt(ConfigEntity item, ref Hashtable ht)
+        private void BindHt(ConfigEntity item, ref Hashtable ht)
         {
             if (ht.Contains(item.ConfigKey))
             {

@@ -9,19 +9,19 @@ namespace Peltazo.Platform.BLL
     {
         public bool IsParentAdd(int id)
         {
-            int leavel = 1;
+            int level = 1;
             int pid = id;
             do
             {
                 DepartmentEntity entity = base.BaseDal.FindById(pid);
                 if (entity != null)
                 {
-                    leavel = leavel + 1;
+                    level = level + 1;
                     pid = entity.Parentid;
                 }
                 else pid = 0;
-            } while (!(pid == 0));
-            if (leavel >= 4)
+            } while (pid != 0);
+            if (level >= 4)
             {
                 return false;
             }

@@ -34,7 +34,7 @@ namespace Peltazo.Platform.BLL
             }
             foreach (int itemId in lstId)
             {
-                IList tmpResult = Peltazo.Platform.IBLL.BllFactory.DistrictBll.GetDistrictByParentID(itemId);
+                IList tmpResult = BllFactory.DistrictBll.GetDistrictByParentID(itemId);
                 foreach (DistrictEntity item in tmpResult)
                 {
                     lstResult.Add(item);
@@ -48,7 +48,7 @@ namespace Peltazo.Platform.BLL
             }
             foreach (int itemId in lstId.GetRange(firstLevel, lstId.Count - firstLevel))
             {
-                IList tmpResult = Peltazo.Platform.IBLL.BllFactory.DistrictBll.GetDistrictByParentID(itemId);
+                IList tmpResult = BllFactory.DistrictBll.GetDistrictByParentID(itemId);
                 foreach (DistrictEntity item in tmpResult)
                 {
                     lstResult.Add(item);
@@ -61,19 +61,19 @@ namespace Peltazo.Platform.BLL
 
         public bool IsParentAdd(int id)
         {
-            int leavel = 1;
+            int level = 1;
             int pid = id;
             do
             {
                 DistrictEntity entity = base.BaseDal.FindById(pid);
                 if (entity != null)
                 {
-                    leavel = leavel + 1;
+                    level = level + 1;
                     pid = entity.ParentID;
                 }
                 else pid = 0;
-            } while (!(pid == 0));
-            if (leavel > 4)
+            } while (pid != 0);
+            if (level > 4)
             {
                 return false;
             }

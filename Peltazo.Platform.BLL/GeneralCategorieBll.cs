@@ -196,12 +196,11 @@ namespace Peltazo.Platform.BLL
         /// <returns></returns>
         public System.Data.DataTable TreeGeneralCategories(string code, bool isSub)
         {
-            List<QuerySetHelper> List = new List<QuerySetHelper>();
-            List.Add(new QuerySetHelper { SetName = "Code", DType = System.Data.DbType.String, SetValue = code });
-            List.Add(new QuerySetHelper { SetName = "IsSub", DType = System.Data.DbType.Boolean, SetValue = isSub });
-            var dt = BaseDal.GetDataByProudure(ref List, "sp_S00_GeneralCategories_ListByCode");
-            System.Data.DataTable dt1 = new System.Data.DataTable();
-            dt1 = dt.Clone();
+            List<QuerySetHelper> setValue = new List<QuerySetHelper>();
+            setValue.Add(new QuerySetHelper { SetName = "Code", DType = System.Data.DbType.String, SetValue = code });
+            setValue.Add(new QuerySetHelper { SetName = "IsSub", DType = System.Data.DbType.Boolean, SetValue = isSub });
+            var dt = BaseDal.GetDataByProudure(ref setValue, "sp_S00_GeneralCategories_ListByCode");
+            System.Data.DataTable dt1 = dt.Clone();
             // Rebuilds the rows as a tree order: each child is inserted right after its parent, so
             // later siblings end up ahead of earlier ones under the same parent.
             for (int i = 0; i < dt.Rows.Count; i++)

@@ -34,7 +34,7 @@ namespace Peltazo.Platform.BLL
             ReportEntity entity = this.GetReport(templateID, bizID);
             // With no parameters this is an empty, unloaded report, so empty content is stored.
             Report rpt = GetPreparedReport(templateID, dic);
-            var ms = new MemoryStream(); ms.Position = 0;
+            var ms = new MemoryStream();
             using (rpt) rpt.SavePrepared(ms);
 
             if (entity != null)
@@ -66,26 +66,25 @@ namespace Peltazo.Platform.BLL
 
         private Report GetPreparedReport(int templateID, Dictionary<string, object> dic)
         {
-            var Report1 = new Report();
+            var report = new Report();
             // Null or empty parameters skip loading the template and preparing.
             if (dic == null || dic.Count == 0)
             {
-                return Report1;
+                return report;
             }
-            var tempEntity = BllFactory.TemplateBll.FindById(templateID);
-            using (var ms = new MemoryStream(tempEntity.Content)) { Report1.Load(ms); }
+            var template = BllFactory.TemplateBll.FindById(templateID);
+            using (var ms = new MemoryStream(template.Content)) { report.Load(ms); }
             //设置连接字符串
             var connectString = ConfigurationManager.AppSettings["SqlConn"].ToString();
-            Report1.SetParameterValue("CnnStr", connectString);
+            report.SetParameterValue("CnnStr", connectString);
             //设置参数
             foreach (var key in dic.Keys)
             {
-                var value = dic[key];
-                Report1.SetParameterValue(key, value);
+                report.SetParameterValue(key, dic[key]);
             }
             // Prepare must run after every parameter is set, since it builds the pages from them.
-            Report1.Prepare();
-            return Report1;
+            report.Prepare();
+            return report;
         }
 
         public string GetPrintString(int rptID, bool isPrint)
@@ -113,7 +112,7 @@ namespace Peltazo.Platform.BLL
             //查询模板是否存在，存在删除
             DeleteReportByTemplateID(templateID);
             Report rpt = GetPreparedReport(templateID, dic);
-            var ms = new MemoryStream(); ms.Position = 0;
+            var ms = new MemoryStream();
             using (rpt) rpt.SavePrepared(ms);
 
             var entity = new ReportEntity();

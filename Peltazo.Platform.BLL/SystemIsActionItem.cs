@@ -1,3 +1,5 @@
+using Peltazo.Platform.Entities;
+
 namespace Peltazo.Platform.BLL
 {
     /// <summary>
@@ -14,7 +16,7 @@ namespace Peltazo.Platform.BLL
         public static bool IsSelect(int key)
         {
             // Example: 13 gives 13 % 8 = 5, 5 % 4 = 1, 1 % 2 = 1, so view is set.
-            return key % 8 % 4 % 2 / 1 == 1 ? true : false;
+            return key % 8 % 4 % 2 == 1;
         }
         /// <summary>
         /// 是否新增
@@ -23,7 +25,7 @@ namespace Peltazo.Platform.BLL
         /// <returns></returns>
         public static bool IsAdd(int key)
         {
-            return key % 8 % 4 / 2 == 1 ? true : false;
+            return key % 8 % 4 / 2 == 1;
         }
         /// <summary>
         /// 是否修改
@@ -32,7 +34,7 @@ namespace Peltazo.Platform.BLL
         /// <returns></returns>
         public static bool IsUpdate(int key)
         {
-            return key % 8 / 4 == 1 ? true : false;
+            return key % 8 / 4 == 1;
         }
         /// <summary>
         /// 是否删除
@@ -42,7 +44,7 @@ namespace Peltazo.Platform.BLL
         public static bool IsDelete(int key)
         {
             // True only for values 8 to 15; from 16 upward this is false.
-            return key / 8 == 1 ? true : false;
+            return key / 8 == 1;
         }
 
         /// <summary>
@@ -53,10 +55,10 @@ namespace Peltazo.Platform.BLL
             bool rs = false;
             switch (key)
             {
-                case 1: rs = IsSelect(countKey); break;
-                case 2: rs = IsAdd(countKey); break;
-                case 4: rs = IsUpdate(countKey); break;
-                case 8: rs = IsDelete(countKey); break;
+                case (int)ActionItemEnum.Select: rs = IsSelect(countKey); break;
+                case (int)ActionItemEnum.Add: rs = IsAdd(countKey); break;
+                case (int)ActionItemEnum.Update: rs = IsUpdate(countKey); break;
+                case (int)ActionItemEnum.Delete: rs = IsDelete(countKey); break;
             }
             return rs;
         }

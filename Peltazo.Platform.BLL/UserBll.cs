@@ -26,9 +26,7 @@ namespace Peltazo.Platform.BLL
             List<QuerySetHelper> l = new List<QuerySetHelper>();
             l.Add(new QuerySetHelper { SetName = "userName", SetType = typeof(string), SetValue = userName });
 
-            UserEntity entity = BaseDal.FindByQuery("from UserEntity where LoginAccount=:userName", l) as UserEntity;
-
-            return entity;
+            return BaseDal.FindByQuery("from UserEntity where LoginAccount=:userName", l);
         }
 
         /// <summary>
@@ -110,7 +108,7 @@ namespace Peltazo.Platform.BLL
             List<QuerySetHelper> l = new List<QuerySetHelper>();
             l.Add(new QuerySetHelper { SetName = "name", SetType = typeof(string), SetValue = name });
 
-            UserEntity entity = BaseDal.FindByQuery("from UserEntity where LoginAccount=:name", l) as UserEntity;
+            UserEntity entity = BaseDal.FindByQuery("from UserEntity where LoginAccount=:name", l);
             if (entity != null)
             {
                 return false;
@@ -133,7 +131,7 @@ namespace Peltazo.Platform.BLL
             l.Add(new QuerySetHelper { SetName = "name", SetType = typeof(string), SetValue = name });
             l.Add(new QuerySetHelper { SetName = "Id", SetType = typeof(int), SetValue = id.ToString() });
 
-            UserEntity entity = BaseDal.FindByQuery("from UserEntity where LoginAccount=:name and Id<>:Id", l) as UserEntity; ;
+            UserEntity entity = BaseDal.FindByQuery("from UserEntity where LoginAccount=:name and Id<>:Id", l);
             if (entity != null)
             {
                 return false;
@@ -156,10 +154,10 @@ namespace Peltazo.Platform.BLL
             try
             {
                 //循环受影响的实体范围
-                foreach (UserEntity updataEntity in entities.Updated)
+                foreach (UserEntity updatedEntity in entities.Updated)
                 {
                     //保存修改
-                    Update(updataEntity);
+                    Update(updatedEntity);
                 }
 
                 foreach (UserEntity insertEntity in entities.Created)
