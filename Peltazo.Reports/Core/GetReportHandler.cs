@@ -35,14 +35,14 @@ namespace Peltazo.Reports.Core
 
         private byte[] GetReport(string reportID)
         {
-            byte[] logoData = null;
+            byte[] reportData = null;
             int id;
             if (int.TryParse(reportID, out id))
             {
-                logoData = ReportBll.Instance.GetContentBytes(id);                
+                reportData = ReportBll.Instance.GetContentBytes(id);                
             }
 
-            return logoData;
+            return reportData;
         }
     }
 }

@@ -25,9 +25,7 @@ namespace Peltazo.Reports.Core
 
         public System.IO.Stream GetContent(int reportID)
         {
-            byte[] temp = GetContentBytes(reportID);
-            System.IO.Stream result = new System.IO.MemoryStream(temp);
-            return result;
+            return new MemoryStream(GetContentBytes(reportID));
         }
 
         public byte[] GetContentBytes(int reportID)

@@ -32,10 +32,7 @@ namespace Peltazo.Reports.Core
         /// </summary>
         public List<TypeEntity> GetAllTypes()
         {
-            List<TypeEntity> types = new List<TypeEntity>();
-			types = TypeDal.Instance.GetEntities(" where [Deleted] = 0 ");
-
-			return types;
+            return TypeDal.Instance.GetEntities(" where [Deleted] = 0 ");
 		}
 
         /// <summary>
@@ -43,9 +40,7 @@ namespace Peltazo.Reports.Core
         /// </summary>
         public List<TemplateEntity> GetTemplates(Int32 typeID)
         {
-            List<TemplateEntity> templates = new List<TemplateEntity>();
-            templates = TemplateDal.Instance.GetEntities(" where [Deleted] = 0 AND [TypeID] = " + typeID);
-            return templates;
+            return TemplateDal.Instance.GetEntities(" where [Deleted] = 0 AND [TypeID] = " + typeID);
         }
 
 
@@ -163,15 +158,12 @@ namespace Peltazo.Reports.Core
 
         public System.IO.Stream GetTypeContent(int typeID)
         {
-            byte[] temp = GetTypeContentBytes(typeID);
-            System.IO.Stream result = new System.IO.MemoryStream(temp);
-            return result;
+            return new MemoryStream(GetTypeContentBytes(typeID));
         }
 
         public byte[] GetTypeContentBytes(int typeID)
         {
-            byte[] temp = TypeDal.Instance.GetContent(typeID);
-            return temp;
+            return TypeDal.Instance.GetContent(typeID);
         }
 
         public byte[] GetPreviewData(int typeID)
@@ -181,15 +173,12 @@ namespace Peltazo.Reports.Core
 
         public System.IO.Stream GetTemplateContent(int templateID)
         {
-            byte[] temp = GetTemplateContentBytes(templateID);
-            System.IO.Stream result = new System.IO.MemoryStream(temp);
-            return result;
+            return new MemoryStream(GetTemplateContentBytes(templateID));
         }
 
         public byte[] GetTemplateContentBytes(int templateID)
         {
-            byte[] temp = TemplateDal.Instance.GetContent(templateID);
-            return temp;
+            return TemplateDal.Instance.GetContent(templateID);
         }
 
         public bool UpdataType(TypeEntity type)

@@ -6,11 +6,12 @@ using System.Text;
 
 using Peltazo.Common.BaseDal;
 using Peltazo.Data.DBUtility;
+using Peltazo.Reports.Entities;
 using System.Reflection;
 
 namespace Peltazo.Reports.DAL
 {
-    public class ReportDal : BaseDal, IPeltazoDal<Peltazo.Reports.Entities.ReportEntity, int>
+    public class ReportDal : BaseDal, IPeltazoDal<ReportEntity, int>
     {
         private ReportDal() { }
 
@@ -33,7 +34,7 @@ namespace Peltazo.Reports.DAL
         /// </summary>
         /// <param name="report"></param>
         /// <returns></returns>
-        private string GenerateSQLForUpdate(Peltazo.Reports.Entities.ReportEntity report)
+        private string GenerateSQLForUpdate(ReportEntity report)
         {
             StringBuilder sqlBuilder = new StringBuilder("UPDATE [Rpt_Reports] SET ");
             string modifiedProperties = report.ModifiedProperties.Trim();
@@ -65,7 +66,7 @@ namespace Peltazo.Reports.DAL
         /// </summary>
         /// <param name="report"></param>
         /// <returns></returns>
-        private DbParameter[] GenerateParams(Peltazo.Reports.Entities.ReportEntity report)
+        private DbParameter[] GenerateParams(ReportEntity report)
         {
             DbParameter[] parameters = 
             {
@@ -86,9 +87,9 @@ namespace Peltazo.Reports.DAL
         /// </summary>
         /// <param name="dr"></param>
         /// <returns></returns>
-        public Peltazo.Reports.Entities.ReportEntity GenerateReportEntity(DbDataReader dr)
+        public ReportEntity GenerateReportEntity(DbDataReader dr)
         {
-            Peltazo.Reports.Entities.ReportEntity report = new Peltazo.Reports.Entities.ReportEntity();
+            ReportEntity report = new ReportEntity();
             report.ID = dr[0] == DBNull.Value ? 0 : dr.GetInt32(0);
             report.TemplateID = dr[1] == DBNull.Value ? 0 : dr.GetInt32(1);
             report.CreateDate = dr[2] == DBNull.Value ? default(DateTime) : dr.GetDateTime(2);
@@ -116,7 +117,7 @@ namespace Peltazo.Reports.DAL
         /// </summary>
         /// <param name="report">entity to be inserted in database</param>
         /// <returns></returns>
-        public bool Insert(ref Peltazo.Reports.Entities.ReportEntity report)
+        public bool Insert(ref ReportEntity report)
         {
             return Insert(ref report, null);
         }
@@ -127,7 +128,7 @@ namespace Peltazo.Reports.DAL
         /// <param name="report">report.</param>
         /// <param name="transaction">transaction.</param>
         /// <returns></returns>
-        public bool Insert(ref Peltazo.Reports.Entities.ReportEntity report, DbTransaction transaction)
+        public bool Insert(ref ReportEntity report, DbTransaction transaction)
         {
             object identity = null;
             DbParameter[] parameters = GenerateParams(report);
@@ -271,7 +272,7 @@ namespace Peltazo.Reports.DAL
         /// </summary>
         /// <param name="report"></param>
         /// <returns></returns>
-        public bool Update(Peltazo.Reports.Entities.ReportEntity report)
+        public bool Update(ReportEntity report)
         {
             return BatchUpdate(report, PARAM_WHERE_ID);
         }
@@ -282,7 +283,7 @@ namespace Peltazo.Reports.DAL
         /// <param name="report">report.</param>
         /// <param name="transaction">transaction.</param>
         /// <returns></returns>
-        public bool Update(Peltazo.Reports.Entities.ReportEntity report, DbTransaction transaction)
+        public bool Update(ReportEntity report, DbTransaction transaction)
         {
             return BatchUpdate(report, PARAM_WHERE_ID, transaction);
         }
@@ -293,7 +294,7 @@ namespace Peltazo.Reports.DAL
         /// <param name="report">entity to update</param>
         /// <param name="strWhere">where clause</param>
         /// <returns></returns>
-        public bool BatchUpdate(Peltazo.Reports.Entities.ReportEntity report, string strWhere)
+        public bool BatchUpdate(ReportEntity report, string strWhere)
         {
             string sql = GenerateSQLForUpdate(report);
             return sql.Length > 0 && DBHelper.ExecuteNonQuery(sql + strWhere, GenerateParams(report)) > 0;
@@ -306,7 +307,7 @@ namespace Peltazo.Reports.DAL
         /// <param name="strWhere">where clause</param>
         /// <param name="transaction">transaction</param>
         /// <returns></returns>
-        public bool BatchUpdate(Peltazo.Reports.Entities.ReportEntity report, string strWhere, DbTransaction transaction)
+        public bool BatchUpdate(ReportEntity report, string strWhere, DbTransaction transaction)
         {
             string sql = GenerateSQLForUpdate(report);
             return sql.Length > 0 && DBHelper.ExecuteNonQuery(transaction, sql + strWhere, CommandType.Text, GenerateParams(report)) > 0;
@@ -334,9 +335,9 @@ namespace Peltazo.Reports.DAL
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        public Peltazo.Reports.Entities.ReportEntity GetEntity(int id)
+        public ReportEntity GetEntity(int id)
         {
-            Peltazo.Reports.Entities.ReportEntity report = null;
+            ReportEntity report = null;
             string sql = PARAM_SELECT_ALL + PARAM_WHERE_ID;
             DbParameter[] parameters = { DBHelper.CreateParameter(PARAM_ID, DbType.Int32, id) };
             using (DbDataReader dr = DBHelper.ExecuteReader(sql, parameters))
@@ -356,9 +357,9 @@ namespace Peltazo.Reports.DAL
         /// </summary>
         /// <param name="strWhere">if null or empty,will search all,otherwise use where clause</param>
         /// <returns></returns>
-        public List<Peltazo.Reports.Entities.ReportEntity> GetEntities(string strWhere)
+        public List<ReportEntity> GetEntities(string strWhere)
         {
-            List<Peltazo.Reports.Entities.ReportEntity> reports = new List<Peltazo.Reports.Entities.ReportEntity>();
+            List<ReportEntity> reports = new List<ReportEntity>();
             string sql = PARAM_SELECT_ALL + strWhere;
             using (DbDataReader dr = DBHelper.ExecuteReader(sql))
             {

@@ -90,7 +90,7 @@ namespace Peltazo.Reports.DAL
 
         private DbParameter[] GenerateParams(TemplateEntity template)
         {
-            DbParameter[] prams = new DbParameter[]
+            DbParameter[] parameters = new DbParameter[]
 			{
 				DBHelper.CreateParameter(TemplateDal.PARAM_ID, DbType.Int32, template.ID),
 				DBHelper.CreateParameter(TemplateDal.PARAM_TypeID, DbType.Int32, template.TypeID),
@@ -101,7 +101,7 @@ namespace Peltazo.Reports.DAL
 				DBHelper.CreateParameter(TemplateDal.PARAM_Deleted, DbType.Boolean, template.Deleted),
 				DBHelper.CreateParameter(TemplateDal.PARAM_Content, DbType.Binary, template.Content)
 			};
-            return prams;
+            return parameters;
         }
 
         public TemplateEntity GenerateTemplateEntity(System.Data.Common.DbDataReader dr)
@@ -157,27 +157,27 @@ namespace Peltazo.Reports.DAL
         public Boolean BatchDelete(System.Collections.Generic.List<int> ids)
         {
             if (ids.Count == 0) return false;
-            System.Text.StringBuilder temp = new StringBuilder("(");
+            StringBuilder builder = new StringBuilder("(");
             foreach (int id in ids)
             {
-                temp.Append(id).Append(",");
+                builder.Append(id).Append(",");
             }
-            temp.Remove(temp.Length - 1, 1);
-            temp.Append(")");
-            return DBHelper.ExecuteNonQuery(SQL_BATCH_DELETE + temp.ToString()) > 0;
+            builder.Remove(builder.Length - 1, 1);
+            builder.Append(")");
+            return DBHelper.ExecuteNonQuery(SQL_BATCH_DELETE + builder.ToString()) > 0;
         }
 
         public Boolean BatchDelete(System.Collections.Generic.List<int> ids, System.Data.Common.DbTransaction transaction)
         {
             if (ids.Count == 0) return false;
-            System.Text.StringBuilder temp = new StringBuilder("(");
+            StringBuilder builder = new StringBuilder("(");
             foreach (int id in ids)
             {
-                temp.Append(id).Append(",");
+                builder.Append(id).Append(",");
             }
-            temp.Remove(temp.Length - 1, 1);
-            temp.Append(")");
-            return DBHelper.ExecuteNonQuery(transaction, SQL_BATCH_DELETE + temp.ToString(), CommandType.Text) > 0;
+            builder.Remove(builder.Length - 1, 1);
+            builder.Append(")");
+            return DBHelper.ExecuteNonQuery(transaction, SQL_BATCH_DELETE + builder.ToString(), CommandType.Text) > 0;
         }
 
         public Boolean Delete(int id)

@@ -6,10 +6,11 @@ using System.Data.Common;
 
 using Peltazo.Common.BaseDal;
 using Peltazo.Data.DBUtility;
+using Peltazo.Reports.Entities;
 
 namespace Peltazo.Reports.DAL
 {
-    public class TypeDal : BaseDal, IPeltazoDal<Peltazo.Reports.Entities.TypeEntity, int>
+    public class TypeDal : BaseDal, IPeltazoDal<TypeEntity, int>
     {
         private TypeDal() { }
 
@@ -32,7 +33,7 @@ namespace Peltazo.Reports.DAL
         /// </summary>
         /// <param name="type"></param>
         /// <returns></returns>
-        private string GenerateSQLForUpdate(Peltazo.Reports.Entities.TypeEntity type)
+        private string GenerateSQLForUpdate(TypeEntity type)
         {
             StringBuilder sqlBuilder = new StringBuilder("UPDATE [Rpt_Types] SET ");
             string modifiedProperties = type.ModifiedProperties.Trim();
@@ -64,7 +65,7 @@ namespace Peltazo.Reports.DAL
         /// </summary>
         /// <param name="type"></param>
         /// <returns></returns>
-        private DbParameter[] GenerateParams(Peltazo.Reports.Entities.TypeEntity type)
+        private DbParameter[] GenerateParams(TypeEntity type)
         {
             DbParameter[] parameters = 
             {
@@ -85,9 +86,9 @@ namespace Peltazo.Reports.DAL
         /// </summary>
         /// <param name="dr"></param>
         /// <returns></returns>
-        public Peltazo.Reports.Entities.TypeEntity GenerateTypeEntity(DbDataReader dr)
+        public TypeEntity GenerateTypeEntity(DbDataReader dr)
         {
-            Peltazo.Reports.Entities.TypeEntity type = new Peltazo.Reports.Entities.TypeEntity();
+            TypeEntity type = new TypeEntity();
             type.ID = dr[0] == DBNull.Value ? 0 : dr.GetInt32(0);
             type.Name = dr[1] == DBNull.Value ? "" : dr.GetString(1);
             type.DeptID = dr[2] == DBNull.Value ? 0 : dr.GetInt32(2);
@@ -118,9 +119,8 @@ namespace Peltazo.Reports.DAL
                 if (dr != null && dr.Read() && dr[0] != DBNull.Value)
                 {
                     long fileSize = dr.GetBytes(0, 0, null, 0, 0);
-                    byte[] imageBt = new byte[fileSize];
-                    dr.GetBytes(0, 0, imageBt, 0, (int)fileSize);
-                    content = imageBt;
+                    content = new byte[fileSize];
+                    dr.GetBytes(0, 0, content, 0, (int)fileSize);
                 }
             }
             return content;
@@ -143,7 +143,7 @@ namespace Peltazo.Reports.DAL
         /// </summary>
         /// <param name="type">entity to be inserted in database</param>
         /// <returns></returns>
-        public bool Insert(ref Peltazo.Reports.Entities.TypeEntity type)
+        public bool Insert(ref TypeEntity type)
         {
             return Insert(ref type, null);
         }
@@ -154,7 +154,7 @@ namespace Peltazo.Reports.DAL
         /// <param name="type">type.</param>
         /// <param name="transaction">transaction.</param>
         /// <returns></returns>
-        public bool Insert(ref Peltazo.Reports.Entities.TypeEntity type, DbTransaction transaction)
+        public bool Insert(ref TypeEntity type, DbTransaction transaction)
         {
             object identity = null;
             DbParameter[] parameters = GenerateParams(type);
@@ -298,7 +298,7 @@ namespace Peltazo.Reports.DAL
         /// </summary>
         /// <param name="type"></param>
         /// <returns></returns>
-        public bool Update(Peltazo.Reports.Entities.TypeEntity type)
+        public bool Update(TypeEntity type)
         {
             return BatchUpdate(type, PARAM_WHERE_ID);
         }
@@ -309,7 +309,7 @@ namespace Peltazo.Reports.DAL
         /// <param name="type">type.</param>
         /// <param name="transaction">transaction.</param>
         /// <returns></returns>
-        public bool Update(Peltazo.Reports.Entities.TypeEntity type, DbTransaction transaction)
+        public bool Update(TypeEntity type, DbTransaction transaction)
         {
             return BatchUpdate(type, PARAM_WHERE_ID, transaction);
         }
@@ -320,7 +320,7 @@ namespace Peltazo.Reports.DAL
         /// <param name="type">entity to update</param>
         /// <param name="strWhere">where clause</param>
         /// <returns></returns>
-        public bool BatchUpdate(Peltazo.Reports.Entities.TypeEntity type, string strWhere)
+        public bool BatchUpdate(TypeEntity type, string strWhere)
         {
             string sql = GenerateSQLForUpdate(type);
             return sql.Length > 0 && DBHelper.ExecuteNonQuery(sql + strWhere, GenerateParams(type)) > 0;
@@ -333,7 +333,7 @@ namespace Peltazo.Reports.DAL
         /// <param name="strWhere">where clause</param>
         /// <param name="transaction">transaction</param>
         /// <returns></returns>
-        public bool BatchUpdate(Peltazo.Reports.Entities.TypeEntity type, string strWhere, DbTransaction transaction)
+        public bool BatchUpdate(TypeEntity type, string strWhere, DbTransaction transaction)
         {
             string sql = GenerateSQLForUpdate(type);
             return sql.Length > 0 && DBHelper.ExecuteNonQuery(transaction, sql + strWhere, CommandType.Text, GenerateParams(type)) > 0;
@@ -365,9 +365,9 @@ namespace Peltazo.Reports.DAL
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        public Peltazo.Reports.Entities.TypeEntity GetEntity(int id)
+        public TypeEntity GetEntity(int id)
         {
-            Peltazo.Reports.Entities.TypeEntity type = null;
+            TypeEntity type = null;
             string sql = PARAM_SELECT_ALL + PARAM_WHERE_ID;
             DbParameter[] parameters = { DBHelper.CreateParameter(PARAM_ID, DbType.Int32, id) };
             using (DbDataReader dr = DBHelper.ExecuteReader(sql, parameters))
@@ -387,9 +387,9 @@ namespace Peltazo.Reports.DAL
         /// </summary>
         /// <param name="strWhere">if null or empty,will search all,otherwise use where clause</param>
         /// <returns></returns>
-        public List<Peltazo.Reports.Entities.TypeEntity> GetEntities(string strWhere)
+        public List<TypeEntity> GetEntities(string strWhere)
         {
-            List<Peltazo.Reports.Entities.TypeEntity> types = new List<Peltazo.Reports.Entities.TypeEntity>();
+            List<TypeEntity> types = new List<TypeEntity>();
             string sql = PARAM_SELECT_ALL + strWhere;
             using (DbDataReader dr = DBHelper.ExecuteReader(sql))
             {

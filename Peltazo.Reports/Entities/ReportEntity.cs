@@ -19,12 +19,12 @@ namespace Peltazo.Reports.Entities
             {
                 // The getter throws if the field was set to null. Callers should assign
                 // String.Empty rather than null.
-                String filedsString = this.modifiedProperties.Trim();
+                String fieldsString = this.modifiedProperties.Trim();
                 if (this.modifiedProperties.Trim().Length > 0 && this.modifiedProperties.Trim().EndsWith(","))
                 {
-                    filedsString = this.modifiedProperties.Substring(0, this.modifiedProperties.Trim().Length - 1);
+                    fieldsString = this.modifiedProperties.Substring(0, this.modifiedProperties.Trim().Length - 1);
                 }
-                return filedsString;
+                return fieldsString;
             }
 
             set { this.modifiedProperties = value; }

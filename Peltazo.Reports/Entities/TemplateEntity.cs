@@ -18,12 +18,12 @@ namespace Peltazo.Reports.Entities
             get
             {
                 // Trims the trailing comma so that splitting on commas yields no empty entry.
-                String filedsString = this.modifiedProperties.Trim();
+                String fieldsString = this.modifiedProperties.Trim();
                 if (this.modifiedProperties.Trim().Length > 0 && this.modifiedProperties.Trim().EndsWith(","))
                 {
-                    filedsString = this.modifiedProperties.Substring(0, this.modifiedProperties.Trim().Length - 1);
+                    fieldsString = this.modifiedProperties.Substring(0, this.modifiedProperties.Trim().Length - 1);
                 }
-                return filedsString;
+                return fieldsString;
             }
 
             set { this.modifiedProperties = value; }
