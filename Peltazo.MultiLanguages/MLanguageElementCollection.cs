@@ -14,7 +14,6 @@ namespace Peltazo.MultiLanguages
         /// entries still holds one language, keyed by the empty name.
         /// </summary>
         public MLanguageElementCollection()
-            : base()
         {
             MLanguageElement element = (MLanguageElement)CreateNewElement();
             Add(element);

@@ -34,7 +34,7 @@ namespace Peltazo.MultiLanguages
 
                 PropertyDescriptor desc = TypeDescriptor.GetProperties(declType)[entry.PropertyInfo.Name];
 
-                CodeExpression[] staticrefexps = new CodeExpression[]{ 
+                CodeExpression[] arguments = new CodeExpression[]{ 
                     new CodeTypeOfExpression(declType),
                     new CodePrimitiveExpression(controlId),
                     new CodePrimitiveExpression(entry.Expression),
@@ -42,11 +42,11 @@ namespace Peltazo.MultiLanguages
                 };
 
                 // The page must derive from MLanguagePage or the cast fails at run time.
-                CodeCastExpression bpref = new CodeCastExpression(typeof(MLanguagePage), new CodePropertyReferenceExpression(new CodeThisReferenceExpression(), "Page"));
+                CodeCastExpression page = new CodeCastExpression(typeof(MLanguagePage), new CodePropertyReferenceExpression(new CodeThisReferenceExpression(), "Page"));
 
                 // The string result is cast to the property's type, so this suits string
                 // properties.
-                return new CodeCastExpression(desc.PropertyType, new CodeMethodInvokeExpression(bpref, "ImplementMLanguage", staticrefexps));
+                return new CodeCastExpression(desc.PropertyType, new CodeMethodInvokeExpression(page, "ImplementMLanguage", arguments));
 
             }
             catch (Exception)

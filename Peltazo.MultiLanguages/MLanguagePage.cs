@@ -20,11 +20,11 @@ namespace Peltazo.MultiLanguages
             {
                 // Sections are scanned in dictionary order and the first section holding the key
                 // wins.
-                foreach (var left in MLanguageResource.Organizations.Values)
+                foreach (var section in MLanguageResource.Organizations.Values)
                 {
-                    if (left.ContainsKey(ResourceEntries[0]))
+                    if (section.ContainsKey(ResourceEntries[0]))
                     {
-                        return left[ResourceEntries[0]];
+                        return section[ResourceEntries[0]];
                     }
                 }
             }

@@ -132,10 +132,10 @@ namespace Peltazo.MultiLanguages
                     // missing section.
                     foreach (KeyValuePair<string, Dictionary<string, Dictionary<string, string>>> dict in languageResource)
                     {
-                        string Organization = reader[language.OrganizationalColumn].ToString();
-                        if (!dict.Value.ContainsKey(Organization))
+                        string organization = reader[language.OrganizationalColumn].ToString();
+                        if (!dict.Value.ContainsKey(organization))
                         {
-                            dict.Value.Add(Organization, new Dictionary<string, string>());
+                            dict.Value.Add(organization, new Dictionary<string, string>());
                         }
                     }
                     foreach (MLanguageElement mLanguage in language.Languages)
@@ -158,7 +158,6 @@ namespace Peltazo.MultiLanguages
             // partway keeps the texts loaded before, or none, which Organizations loads again.
             Dictionary<string, Dictionary<string, Dictionary<string, string>>> languageResource = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
 
-            MLanguageSection language = LangConfig;
             foreach (MLanguageElement mLanguage in LangConfig.Languages)
             {
                 languageResource.Add(mLanguage.Name, new Dictionary<string, Dictionary<string, string>>());

@@ -85,13 +85,7 @@ namespace Peltazo.MultiLanguages
         public MLanguageElementCollection Languages
         {
             // Each entry maps a language name to the column holding its texts.
-            get
-            {
-                MLanguageElementCollection lanms =
-                (MLanguageElementCollection)base["languages"];
-
-                return lanms;
-            }
+            get { return (MLanguageElementCollection)base["languages"]; }
         }
        
     }
