@@ -13,7 +13,7 @@ namespace Peltazo.Data.DBUtility
     internal sealed class AdoBase
     {
         #region ADO.NET Base Code
-        public static int ExecuteNoneQuery(string cmdText, CommandType cmdType, DbParameter[] dbParams, DbConnection objDbConn, DbTransaction objDbTran)
+        public static int ExecuteNonQuery(string cmdText, CommandType cmdType, DbParameter[] dbParams, DbConnection objDbConn, DbTransaction objDbTran)
         {
             DbCommand objCommand = objDbConn.CreateCommand();
             try

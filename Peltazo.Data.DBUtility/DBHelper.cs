@@ -159,7 +159,7 @@ namespace Peltazo.Data.DBUtility
         {
             using (DbConnection connection = GetConnection(ConnectionString))
             {
-                return AdoBase.ExecuteNoneQuery(cmdText, CommandType.Text, null, connection, null);
+                return AdoBase.ExecuteNonQuery(cmdText, CommandType.Text, null, connection, null);
             }
         }
 
@@ -167,7 +167,7 @@ namespace Peltazo.Data.DBUtility
         {
             using (DbConnection connection = GetConnection(ConnectionString))
             {
-                return AdoBase.ExecuteNoneQuery(cmdText, CommandType.Text, cmdParms, connection, null);
+                return AdoBase.ExecuteNonQuery(cmdText, CommandType.Text, cmdParms, connection, null);
             }
         }
 
@@ -175,7 +175,7 @@ namespace Peltazo.Data.DBUtility
         {
             using (DbConnection connection = GetConnection(ConnectionString))
             {
-                return AdoBase.ExecuteNoneQuery(cmdText, cmdType, cmdParms, connection, null);
+                return AdoBase.ExecuteNonQuery(cmdText, cmdType, cmdParms, connection, null);
             }
         }
 
@@ -183,7 +183,7 @@ namespace Peltazo.Data.DBUtility
         {
             using (DbConnection connection = GetConnection(connectionString))
             {
-                return AdoBase.ExecuteNoneQuery(cmdText, cmdType, cmdParms, connection, null);
+                return AdoBase.ExecuteNonQuery(cmdText, cmdType, cmdParms, connection, null);
             }
         }
 
@@ -192,7 +192,7 @@ namespace Peltazo.Data.DBUtility
         /// </summary>
         public static int ExecuteNonQuery(DbConnection connection, string cmdText, CommandType cmdType, params DbParameter[] cmdParms)
         {
-            return AdoBase.ExecuteNoneQuery(cmdText, cmdType, cmdParms, connection, null);
+            return AdoBase.ExecuteNonQuery(cmdText, cmdType, cmdParms, connection, null);
         }
 
         /// <summary>
@@ -201,7 +201,7 @@ namespace Peltazo.Data.DBUtility
         public static int ExecuteNonQuery(DbTransaction trans, string cmdText, CommandType cmdType, params DbParameter[] cmdParms)
         {
             if (trans == null) throw new ArgumentNullException("transaction");
-            return AdoBase.ExecuteNoneQuery(cmdText, cmdType, cmdParms, trans.Connection, trans);
+            return AdoBase.ExecuteNonQuery(cmdText, cmdType, cmdParms, trans.Connection, trans);
         }
 
 
